@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker event with no data.
+/// </summary>
+public class MissionSuccessAnimationEvent
+{
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Published after a skin is shared. It carries no data.
+/// </summary>
+public class ShareSkinEvent
+{
+    public ShareSkinEvent()
+    {
+    }
+}
