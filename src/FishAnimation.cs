@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obdevel.Game;
+using static Obdevel.Game;
 
 /// <summary>
 /// Holds a pair of skin settings; this class has no behaviour of its own.

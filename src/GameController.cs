@@ -1,5 +1,4 @@
 using UnityEngine;
-using Symetix;
 
 /// <summary>
 /// Holds the single live round: score, combo, timers, skin and forced-ad state. Static accessors

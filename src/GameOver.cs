@@ -1,5 +1,4 @@
 using UnityEngine;
-using Symetix;
 
 public class GameOver : MonoBehaviour
 {

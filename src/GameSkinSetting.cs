@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obdevel.Game;
+using static Obdevel.Game;
 
 [CreateAssetMenu]
 public class GameSkinSetting : ScriptableObject

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Obdevel.Game;
+using static Obdevel.Game;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
 

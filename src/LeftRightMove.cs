@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Obdevel.Game;
+using static Obdevel.Game;
 
 public class LeftRightMove : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Obdevel.Game;
+using static Obdevel.Game;
 
 [Serializable]
 public class LevelData

@@ -35,6 +35,7 @@ public class SocialGameSystem : MonoBehaviour
         }
         else if (GoogleSaveGame.loadSave)
         {
+            GoogleSaveGame.LoadFromCloud("save");
         }
     }
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Security.Cryptography;
 
 using Obdevel;
-using UnityEngine.Analytics;
 
 public class StartGameEvent
 {
@@ -132,6 +131,8 @@ namespace Obdevel
             {
                 saveValue = iCloudWrapper.GetValue("save");
             }
+            // ask the cloud, which answers once signed in
+            if (string.IsNullOrEmpty(saveValue)) GoogleSaveGame.LoadFromCloud("save");
             // decrypt and apply
             if (!string.IsNullOrEmpty(saveValue))
             {
@@ -163,6 +164,8 @@ namespace Obdevel
             KeychainWrapper.SetValue(saveTxtCrypted, "save");
             // save cypher in icloud
             iCloudWrapper.SetValue(saveTxtCrypted, "save");
+            // save cypher in the cloud
+            GoogleSaveGame.SaveToCloud(saveTxtCrypted, "save");
         }
 
         void OnApplicationPause(bool pauseStatus)
