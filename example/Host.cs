@@ -69,7 +69,7 @@ public static class Host
     /// </summary>
     static void Click(string p_object, string p_method, string p_argument)
     {
-        foreach (Component component in Resources.FindObjectsOfTypeAll<Component>().OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1))
+        foreach (Component component in Resources.FindObjectsOfTypeAll<Component>().OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ThenBy(c => c.gameObject.name.Replace("(Clone)", "") == p_object ? 0 : 1))
         {
             if (component.gameObject.name.Replace("(Clone)", "") != p_object && component.GetType().Name != p_object)
             {

@@ -205,7 +205,6 @@ public static class SceneGame
         });
         Text hintText = Label("HintText", hint.transform);
         Add<Localize>(hintText.gameObject, l => { l.m_text = hintText; l.m_key = "hint.play"; });
-        Go("PauseButton", hud.transform);
         GameObject infoBar = Go("InfoBar", hud.transform);
         GameObject infoRoot = Go("InfoRoot", infoBar.transform, false);
         Add<InfoBar>(infoBar, i =>
@@ -298,6 +297,7 @@ public static class SceneGame
                 b.m_renderer = Add<Renderer>(p);
                 b.m_trail = Add<TrailRenderer>(Go("Trail", p.transform));
                 b.m_defaultTrailMaterial = new Material { name = "Trail" };
+                b.m_flip = Go("Body", p.transform).transform;
             });
             Add<KillBoid>(p, k => k.m_boid = boid);
         });
@@ -354,12 +354,13 @@ public static class SceneGame
         Prefab("Gift", p =>
         {
             GameObject claim = Go("Claim", p.transform);
+            // The claim clip (art) swaps this root in; the reward parts sit on the popup.
             GameObject reward = Go("RewardRoot", p.transform);
-            GameObject buttons = Go("Buttons", reward.transform);
+            GameObject buttons = Go("Buttons", p.transform);
             GameObject coins = Go("Coins", p.transform);
-            GameObject timer = Go("NextTimer", reward.transform);
+            GameObject timer = Go("NextTimer", p.transform);
             Add<NextGiftTimer>(timer, n => n.m_text = Label("NextTimerText", timer.transform));
-            Add<RewardDisplay>(p, r => r.m_reward = Label("Reward", reward.transform));
+            Add<RewardDisplay>(p, r => r.m_reward = Label("Reward", p.transform));
             Add<CurrencyDisplay>(p, c => { c.m_text = Label("GiftCoins", p.transform); c.m_animator = Add<Animator>(coins); });
             Add<GiftController>(p, g =>
             {
@@ -367,7 +368,7 @@ public static class SceneGame
                 g.m_rootClaim = claim;
                 g.m_rootReward = reward;
                 g.m_buttonRoot = buttons;
-                g.m_buttonContinue = Go("Continue", reward.transform);
+                g.m_buttonContinue = Go("Continue", p.transform);
                 g.m_buttonDoubleReward = Go("DoubleReward", buttons.transform);
                 g.m_reminder = Go("Reminder", buttons.transform);
                 g.m_nextTimer = timer;
