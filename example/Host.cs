@@ -64,12 +64,12 @@ public static class Host
     }
 
     /// <summary>
-    /// Calls the method on the first live object of that name (or with a component of that type)
-    /// that has it, as a button or event trigger would.
+    /// Calls the method on the first object on the screen of that name (or with a component of that
+    /// type) that has it, as a button or event trigger would.
     /// </summary>
     static void Click(string p_object, string p_method, string p_argument)
     {
-        foreach (Component component in Resources.FindObjectsOfTypeAll<Component>().OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1).ThenBy(c => c.gameObject.name.Replace("(Clone)", "") == p_object ? 0 : 1))
+        foreach (Component component in UnityEngine.Object.FindObjectsOfType<Component>().OrderBy(c => c.gameObject.name.Replace("(Clone)", "") == p_object ? 0 : 1))
         {
             if (component.gameObject.name.Replace("(Clone)", "") != p_object && component.GetType().Name != p_object)
             {
@@ -98,7 +98,7 @@ public static class Host
         Console.WriteLine("  popups: " + string.Join(", ", Popup.Opened.Select(p => p.gameObject.name)));
         UserData user = Obdevel.Game.User;
         Mission mission = user.MissionCurrent;
-        Console.WriteLine("  score " + GameController.Score + (GameController.IsGameOver ? " (game over)" : GameController.Started ? " (playing)" : "")
+        Console.WriteLine("  score " + GameController.Score + (GameController.IsGameOver ? " (game over)" : GameController.IsPaused ? " (paused)" : GameController.Started ? " (playing)" : "")
             + ", best " + user.m_bestScore + ", coins " + user.m_currency + ", games " + user.m_gameCounter);
         Console.WriteLine("  skins " + string.Join(",", user.m_skins) + ", selected " + (user.m_randomSelection ? "random" : user.m_skinSelected.ToString()) + ", new " + user.m_newSkin);
         if (mission != null)

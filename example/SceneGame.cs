@@ -221,7 +221,7 @@ public static class SceneGame
         GameObject gift = Go("GiftButton", menu.transform);
         Add<GiftController>(gift, g => { g.m_text = Label("GiftText", gift.transform); g.m_popup = Prefab("Gift"); });
         GameObject collection = Go("CollectionButton", menu.transform);
-        Add<Collection>(collection, c => { c.m_counter = Label("CollectionCounter", collection.transform); c.m_alert = Go("NewSkinAlert", collection.transform); });
+        Add<Collection>(collection, c => { c.m_counter = Label("CollectionCounter", collection.transform); c.m_alert = Label("NewSkinAlert", collection.transform, "!").gameObject; });
         Add<Leaderboard>(Go("LeaderboardButton", menu.transform));
         GameObject layout = Go("Buttons", menu.transform);
         HorizontalLayoutGroup group = Add<HorizontalLayoutGroup>(layout, h => h.spacing = 10);
@@ -464,7 +464,7 @@ public static class SceneGame
                     m.m_lockedFacebook = Go("PromoteLockedFacebook", promote.transform);
                     m.m_lockedGame = Go("PromoteLockedGame", promote.transform);
                     m.m_lockedPayCurrency = Go("PromoteLockedPayCurrency", promote.transform);
-                    m.m_lockedCurrencyPrice = Label("PromotePrice", m.m_lockedPayCurrency.transform);
+                    m.m_lockedCurrencyPrice = Label("PromotePrice", promote.transform);
                     m.m_infoDownloadGame = Localized("PromoteInfoDownload", promote.transform, "info.download").gameObject;
                     m.m_infoRateGame = Localized("PromoteInfoRate", promote.transform, "info.rate").gameObject;
                     m.m_infoFacebook = Localized("PromoteInfoFacebook", promote.transform, "info.facebook").gameObject;

@@ -101,7 +101,7 @@ public class Promote : MonoBehaviour
 		if (_setting.m_icon != null)
 			m_iconGame.sprite = _setting.m_icon;
 
-		if (_setting.m_availability == Availability.Free)
+		if (_setting.m_availability == Availability.Free || _setting.m_availability == Availability.MiniGame)
 		{
 			m_lockedCurrencyPrice.text = Obdevel.Utils.FormatNumber(Obdevel.Game.Data.m_priceMinigame * 2);
 		}

@@ -99,7 +99,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir, Path.GetFileName(p_path) + ".*").Select(f => LoadFile(f, p_type)).FirstOrDefault(o => o != null);
         }
 
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.s_objects.SelectMany(g => g._components.Prepend<Object>(g)).OfType<T>().ToArray();
 
         public static T[] LoadAll<T>(string p_folder) where T : Object
         {
