@@ -37,6 +37,26 @@ public static class Play
         });
     }
 
+    public static T Find<T>(string p_name = "") where T : Component
+    {
+        return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name.StartsWith(p_name));
+    }
+
+    /// <summary>
+    /// Puts the player's school on a shark until the round ends.
+    /// </summary>
+    public static string Eaten()
+    {
+        string output = "";
+        for (int i = 0; i < 100 && !GameController.IsGameOver; i++)
+        {
+            Vector3 shark = Find<BoidController>("Sharks").m_boids[0].transform.position;
+            BoidController.m_playerBoidController.m_boids.ForEach(b => b.transform.position = shark);
+            output += Run("wait 0.1");
+        }
+        return output + Run("wait 1");
+    }
+
     static string Capture(Action p_action)
     {
         TextWriter console = Console.Out;

@@ -5,11 +5,6 @@ using Xunit;
 
 public class RoundTests
 {
-    static BoidController School(string p_name)
-    {
-        return Array.Find(UnityEngine.Object.FindObjectsOfType<BoidController>(), b => b.name == p_name);
-    }
-
     static BoidController Player
     {
         get { return BoidController.m_playerBoidController; }
@@ -20,14 +15,6 @@ public class RoundTests
     {
         p_fish.transform.position = Player.m_boids[0].transform.position;
         return Play.Run("wait 0.1");
-    }
-
-    // Every player fish onto the shark: the school is eaten, the round ends.
-    static string Eaten()
-    {
-        Vector3 shark = School("Sharks").m_boids[0].transform.position;
-        Player.m_boids.ForEach(b => b.transform.position = shark);
-        return Play.Run("wait 1");
     }
 
     static void StartWith(int p_skin)
@@ -42,7 +29,7 @@ public class RoundTests
     public void ARoundCountsDownTurnsGrowsCollectsAndEndsWhenTheSchoolIsEaten()
     {
         Play.Launch(true, "touch down", "wait 1.9");
-        BoidController free = School("FreeFish");
+        BoidController free = Play.Find<BoidController>("FreeFish");
         Assert.Empty(free.m_boids);
         Play.Run("wait 0.2", "touch up", "wait 1");
         Assert.Equal(12, free.m_boids.Count);
@@ -65,7 +52,7 @@ public class RoundTests
         Assert.Contains("[sound] Item", printed);
         Assert.Contains("[sound] Currency", printed);
 
-        printed = Eaten() + Play.Run("screen");
+        printed = Play.Eaten() + Play.Run("screen");
         Assert.True(GameController.IsGameOver);
         Assert.Contains("popups: GameOver", printed);
         Assert.Contains("Reported score", printed);
@@ -78,7 +65,7 @@ public class RoundTests
     public void Skin91CountsFiveKillsToTenSecondsOfSharkModeAndKeepsItsOwnRecord()
     {
         StartWith(91);
-        BoidController puffers = School("Puffers");
+        BoidController puffers = Play.Find<BoidController>("Puffers");
         puffers.Generate(3, Game.Data.m_defaultGameSkin.m_pufferFish);
         string printed = "";
         for (int i = 0; i < 5; i++)
@@ -88,7 +75,7 @@ public class RoundTests
         }
         Assert.True(GameController.SharkMode);
         Assert.Contains("[sound] Shark (loop)", printed);
-        Assert.Empty(School("Sharks").m_boids);
+        Assert.Empty(Play.Find<BoidController>("Sharks").m_boids);
         Assert.Equal(Vector3.one * 2.5f, Player.m_boids[0].transform.localScale);
 
         Meet(puffers.m_boids[0]);
@@ -98,9 +85,9 @@ public class RoundTests
         printed = Play.Run("wait 10");
         Assert.False(GameController.SharkMode);
         Assert.Contains("[sound] stop Shark", printed);
-        Assert.Single(School("Sharks").m_boids);
+        Assert.Single(Play.Find<BoidController>("Sharks").m_boids);
 
-        Eaten();
+        Play.Eaten();
         Assert.Equal(60, Game.User.m_bestScoreSpecial2);
         Assert.Equal(0, Game.User.m_bestScore);
     }
@@ -109,13 +96,13 @@ public class RoundTests
     public void Skin84ScoresOneTwoThreeAndKeepsItsOwnRecord()
     {
         StartWith(84);
-        BoidController puffers = School("Puffers");
+        BoidController puffers = Play.Find<BoidController>("Puffers");
         Meet(puffers.m_boids[0]);
         Meet(puffers.m_boids[0]);
         Assert.Equal(3, GameController.Score);
-        Meet(School("BigFish").m_boids[0]);
+        Meet(Play.Find<BoidController>("BigFish").m_boids[0]);
         Assert.Equal(6, GameController.Score);
-        Eaten();
+        Play.Eaten();
         Assert.Equal(6, Game.User.m_bestScoreSpecial1);
         Assert.Equal(0, Game.User.m_bestScore);
     }
@@ -138,7 +125,7 @@ public class RoundTests
         Play.Run("click GameController Resume", "wait 0.5");
         Assert.NotEqual(center, Player.flockCenter);
 
-        Player.m_boids[0].transform.position = School("Sharks").m_boids[0].transform.position;
+        Player.m_boids[0].transform.position = Play.Find<BoidController>("Sharks").m_boids[0].transform.position;
         Play.Run("wait 1");
         Assert.Equal(2, Player.m_boids.Count);
         Assert.False(GameController.IsGameOver);
@@ -149,9 +136,9 @@ public class RoundTests
     {
         Play.Launch(true, "touch down", "wait 3.5", "touch up");
         Game.User.MissionCurrent.m_progression = 4;
-        Meet(School("FreeFish").m_boids[0]);
+        Meet(Play.Find<BoidController>("FreeFish").m_boids[0]);
         Assert.Contains("InfoText: Catch 5 Sardine", Play.Run("screen"));
-        Assert.Contains("MissionProgress: 5/5", Eaten() + Play.Run("screen"));
+        Assert.Contains("MissionProgress: 5/5", Play.Eaten() + Play.Run("screen"));
         Play.Run("click MissionController Next");
         Assert.Equal(MissionGoal.Score, Game.User.MissionCurrent.Data.m_goal);
     }
@@ -160,7 +147,7 @@ public class RoundTests
     public void MuteIsKeptInTheSave()
     {
         Assert.Contains("[sound] Music", Play.Launch(true, "click AudioSystem ToggleMute"));
-        Assert.DoesNotContain("[sound]", Play.Launch(false, "touch down", "wait 3.5", "touch up") + Meet(School("FreeFish").m_boids[0]));
+        Assert.DoesNotContain("[sound]", Play.Launch(false, "touch down", "wait 3.5", "touch up") + Meet(Play.Find<BoidController>("FreeFish").m_boids[0]));
         Assert.True(Game.User.m_mute);
     }
 }

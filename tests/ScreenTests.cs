@@ -7,11 +7,6 @@ using Xunit;
 
 public class ScreenTests
 {
-    static T Find<T>(string p_name = "") where T : Component
-    {
-        return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name.StartsWith(p_name));
-    }
-
     // Sets the offer turns that InfoStack and Promote keep between games.
     static void Turns(int p_info, int p_promote = 0)
     {
@@ -26,14 +21,12 @@ public class ScreenTests
     {
         SceneSystem.Load("SceneGame", true);
         Play.Run(p_play ? "touch down" : "open GameOver", "wait 3", "touch up");
-        for (int i = 0; i < 100 && p_play && !GameController.IsGameOver; i++)
+        if (p_play)
         {
-            Vector3 shark = Find<BoidController>("Sharks").m_boids[0].transform.position;
-            BoidController.m_playerBoidController.m_boids.ForEach(b => b.transform.position = shark);
-            Play.Run("wait 0.1");
+            Play.Eaten();
         }
         Play.Run("wait 1");
-        Transform offers = Find<InfoStack>().m_promote.transform.parent;
+        Transform offers = Play.Find<InfoStack>().m_promote.transform.parent;
         return offers.Cast<Transform>().FirstOrDefault(t => t.gameObject.activeSelf)?.name;
     }
 
@@ -48,7 +41,7 @@ public class ScreenTests
         string offers = "";
         for (int i = 0; i < 4; i++)
         {
-            offers += Offer(true) + (Find<ButtonBlink>().GetComponent<Animator>().GetBool("Blink") ? "+ " : " ");
+            offers += Offer(true) + (Play.Find<ButtonBlink>().GetComponent<Animator>().GetBool("Blink") ? "+ " : " ");
         }
         Assert.Equal("Mission ShareScore+ Minigame Promote ", offers);
     }
@@ -60,7 +53,7 @@ public class ScreenTests
         Turns(0);
         User.m_currency = 200;
         Assert.Equal("AdReward", Offer());
-        ButtonDisplay button = Find<InfoStack>().m_minigameController.m_button;
+        ButtonDisplay button = Play.Find<InfoStack>().m_minigameController.m_button;
         Assert.Equal("ButtonDisabled", button.m_background.sprite.name);
         Assert.Contains("MinigamePrice: 300", Play.Run("click AdSystem DisplayAdVideo", "screen"));
         Assert.Equal("Button", button.m_background.sprite.name);
@@ -84,7 +77,7 @@ public class ScreenTests
         Turns(3);
         Assert.Equal("Promote", Offer());
         Assert.Contains("PromotePrice: 600", Play.Run("click Promote PayCurrency", "screen"));
-        Assert.False(Find<Shop>().m_skins.activeSelf);
+        Assert.False(Play.Find<Shop>().m_skins.activeSelf);
 
         Turns(3, 1);
         Assert.Equal("Promote", Offer());
@@ -109,7 +102,7 @@ public class ScreenTests
     {
         string screen = Play.Launch(true, "open Collection", "click ScrollSnap GoToScreen 5", "click Collection PayCurrency", "screen");
         Assert.Contains("Price: 1,500", screen);
-        Assert.False(Find<Shop>().m_skins.activeSelf);
+        Assert.False(Play.Find<Shop>().m_skins.activeSelf);
         User.m_currency = 1600;
         screen = Play.Run("click Shop Close", "click Collection PayCurrency", "wait 0.1", "screen");
         Assert.Equal(100, User.m_currency);
@@ -189,13 +182,13 @@ public class ScreenTests
         string screen = Play.Launch(true, "open Shop", "open Collection", "click Shop Close", "screen");
         BlurBrightness blur = Camera.main.GetComponent<BlurBrightness>();
         Assert.DoesNotContain("CoinsText", screen);
-        Assert.False(Find<Camera>("UI").enabled);
+        Assert.False(Play.Find<Camera>("UI").enabled);
         Assert.True(blur.enabled);
         BlurSystem.BlurScreen(BlurMode.Desaturate);
         Assert.Equal(1, blur.m_desaturate);
         Assert.Contains("CoinsText", Play.Run("click Collection Close", "screen"));
-        Assert.True(Find<Camera>("UI").enabled);
+        Assert.True(Play.Find<Camera>("UI").enabled);
         Assert.False(blur.enabled);
-        Assert.Equal(260, ((RectTransform)Find<CopyWidthLayout>().transform).sizeDelta.x);
+        Assert.Equal(260, ((RectTransform)Play.Find<CopyWidthLayout>().transform).sizeDelta.x);
     }
 }

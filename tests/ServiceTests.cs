@@ -8,25 +8,10 @@ using Xunit;
 
 public class ServiceTests
 {
-    static BoidController School(string p_name)
-    {
-        return UnityEngine.Object.FindObjectsOfType<BoidController>().First(b => b.name == p_name);
-    }
-
     // Plays a round (again after a game over) and lets a shark eat the player's school.
     static string EndRound()
     {
-        string output = Play.Run(GameController.IsGameOver ? "click PlayAgain Load" : "", "touch down", "wait 3", "touch up");
-        BoidController sharks = School("Sharks");
-        for (int i = 0; i < 300 && !GameController.IsGameOver; i++)
-        {
-            foreach (BoidFlocking boid in BoidController.m_playerBoidController.m_boids)
-            {
-                boid.transform.position = sharks.m_boids.Count > 0 ? sharks.m_boids[0].transform.position : boid.transform.position;
-            }
-            output += Play.Run("wait 0.1");
-        }
-        return output + Play.Run("wait 1");
+        return Play.Run(GameController.IsGameOver ? "click PlayAgain Load" : "", "touch down", "wait 3", "touch up") + Play.Eaten();
     }
 
     // What the store does once a payment went through.
@@ -127,7 +112,7 @@ public class ServiceTests
     public void ScoreIsReportedAfterTheRoundAndListedByTheLeaderboardButton()
     {
         Play.Launch(true, "touch down", "wait 3");
-        School("FreeFish").m_boids[0].transform.position = BoidController.m_playerBoidController.m_boids[0].transform.position;
+        Play.Find<BoidController>("FreeFish").m_boids[0].transform.position = BoidController.m_playerBoidController.m_boids[0].transform.position;
         Play.Run("wait 0.1");
         EndRound();
         Assert.True(GameController.Score > 0);
