@@ -6,21 +6,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width, height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int p_width, int p_height) { width = p_width; height = p_height; }
-    }
-
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-    }
+    public class Texture : Object { }
+    public class Sprite : Object { }
 
     public class Font : Object { }
     public class RuntimeAnimatorController : Object { }
@@ -44,9 +31,7 @@ namespace UnityEngine
         public Material() { }
         public Material(Material p_source) { name = p_source.name; _properties = new Dictionary<string, object>(p_source._properties); }
         public void SetFloat(string p_name, float p_value) => _properties[p_name] = p_value;
-        public float GetFloat(string p_name) => _properties.TryGetValue(p_name, out object v) ? (float)v : 0f;
         public void SetColor(string p_name, Color p_value) => _properties[p_name] = p_value;
-        public Color GetColor(string p_name) => _properties.TryGetValue(p_name, out object v) ? (Color)v : Color.white;
         public void SetTexture(string p_name, Texture p_value) => _properties[p_name] = p_value;
     }
 
@@ -80,22 +65,7 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time = 5f, startWidth = 1f, endWidth = 1f;
-        [NonSerialized] List<KeyValuePair<float, Vector3>> _points = new List<KeyValuePair<float, Vector3>>();
-        public int positionCount => _points.Count;
-        public void Clear() => _points.Clear();
-        internal void Record()
-        {
-            if (!enabled) return;
-            _points.RemoveAll(p => p.Key < Time.time - time);
-            _points.Add(new KeyValuePair<float, Vector3>(Time.time, transform.position));
-        }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal string _name;
-        public float normalizedTime;
-        public bool IsName(string p_name) => _name == p_name;
+        public void Clear() { } // a trail keeps no points: nothing is drawn
     }
 
     public class Animator : Behaviour
@@ -103,21 +73,18 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         [NonSerialized] Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        [NonSerialized] AnimatorStateInfo _state;
+        [NonSerialized] string _state;
 
         public void SetTrigger(string p_name) => _parameters[p_name] = true;
         public void SetBool(string p_name, bool p_value) => _parameters[p_name] = p_value;
         public bool GetBool(string p_name) => _parameters.TryGetValue(p_name, out object v) && (bool)v;
-        public void SetFloat(string p_name, float p_value) => _parameters[p_name] = p_value;
-        public void Play(string p_state, int p_layer = -1, float p_normalizedTime = 0f) { _state = new AnimatorStateInfo { _name = p_state, normalizedTime = p_normalizedTime }; }
-        public void CrossFade(string p_state, float p_duration, int p_layer = -1, float p_normalizedTime = 0f) => Play(p_state, p_layer, p_normalizedTime);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int p_layer) => _state;
+        public void CrossFade(string p_state, float p_duration, int p_layer = -1, float p_normalizedTime = 0f) => _state = p_state;
     }
 
     public class AnimationState
     {
         public string name;
-        public float speed = 1f, time;
+        public float speed = 1f;
     }
 
     public class Animation : Behaviour
@@ -132,9 +99,7 @@ namespace UnityEngine
         public bool isPlaying => _playing != null;
         public bool Play() => Play(_playing?.name ?? _states.Keys.FirstOrDefault() ?? "");
         public bool Play(string p_name) { _playing = this[p_name]; return true; }
-        public void Rewind() { foreach (AnimationState s in _states.Values) s.time = 0f; }
-        public void Stop() { Rewind(); _playing = null; }
-        internal void Advance(float p_dt) { if (_playing != null) _playing.time += p_dt * _playing.speed; }
+        public void Rewind() { } // no clip time is kept: nothing is drawn
     }
 
     public class AudioSource : Behaviour

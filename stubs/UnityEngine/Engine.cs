@@ -279,12 +279,7 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Component> live = s_objects.Where(g => g.activeInHierarchy).SelectMany(g => g._components).ToList();
-            foreach (Component c in live)
-            {
-                if (c is Rigidbody2D r) r.Simulate(dt);
-                else if (c is TrailRenderer t) t.Record();
-                else if (c is Animation a && a.enabled) a.Advance(dt);
-            }
+            foreach (Rigidbody2D r in live.OfType<Rigidbody2D>()) r.Simulate(dt);
             List<Collider2D> colliders = live.OfType<Collider2D>().Where(c => c.enabled).ToList();
             HashSet<(int, int)> overlaps = new HashSet<(int, int)>();
             List<(Collider2D, Collider2D)> enters = new List<(Collider2D, Collider2D)>();

@@ -37,7 +37,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T p_original, Vector3 p_position, Quaternion p_rotation, Transform p_parent = null) where T : Object { return Engine.Clone(p_original, p_parent, true, p_position, p_rotation); }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(typeof(T)).Cast<T>().ToArray(); }
-        public static Object FindObjectOfType(Type p_type) => Engine.Find(p_type).FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -157,8 +156,6 @@ namespace UnityEngine
         public void InvokeRepeating(string p_method, float p_time, float p_rate) { Engine.s_invokes.Add(new Engine.Call { m_owner = this, m_method = p_method, m_time = Time.time + p_time, m_rate = p_rate }); }
         public void CancelInvoke() => Engine.s_invokes.RemoveAll(c => c.m_owner == this);
         public void CancelInvoke(string p_method) => Engine.s_invokes.RemoveAll(c => c.m_owner == this && c.m_method == p_method);
-        public bool IsInvoking() => Engine.s_invokes.Any(c => c.m_owner == this);
-        public bool IsInvoking(string p_method) => Engine.s_invokes.Any(c => c.m_owner == this && c.m_method == p_method);
 
         public Coroutine StartCoroutine(IEnumerator p_routine)
         {

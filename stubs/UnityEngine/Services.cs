@@ -36,9 +36,7 @@ namespace UnityEngine
         }
         public static bool GetMouseButton(int p_button) => p_button == 0 && s_down;
         public static bool GetMouseButtonDown(int p_button) => p_button == 0 && s_down && Time.frameCount == s_frame;
-        public static bool GetMouseButtonUp(int p_button) => p_button == 0 && !s_down && Time.frameCount == s_frame;
         internal static void Reset() { s_down = false; s_frame = -1; }
-        public static int touchCount => s_down ? 1 : 0;
     }
 
     public static class Debug
@@ -61,7 +59,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static void OpenURL(string p_url) => Console.WriteLine("[url] " + p_url);
 
