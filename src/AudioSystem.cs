@@ -84,7 +84,9 @@ public class AudioSystem : MonoBehaviour
 
     void ApplyMute()
     {
-        m_sfxSource.mute = User.m_mute;
-        m_musicSource.mute = User.m_mute;
+        foreach (AudioSource source in FindObjectsOfType<AudioSource>())
+        {
+            source.mute = User.m_mute;
+        }
     }
 }

@@ -133,7 +133,7 @@ public class BoidController : MonoBehaviour
     }
 
     // A free fish pulled by its target that comes within m_captureDistance of a player fish joins
-    // the player's school.
+    // the player's school, unless that fish would eat it (an Orca or Great white school).
     void CheckCapture(BoidController p_player)
     {
         for (int i = m_boids.Count - 1; i >= 0; i--)
@@ -143,7 +143,8 @@ public class BoidController : MonoBehaviour
             {
                 for (int j = 0; j < p_player.m_boids.Count; j++)
                 {
-                    if (Vector3.Distance(boid.transform.position, p_player.m_boids[j].transform.position) < m_captureDistance)
+                    if (Vector3.Distance(boid.transform.position, p_player.m_boids[j].transform.position) < m_captureDistance
+                        && boid.FoodChainIndex >= p_player.m_boids[j].FoodChainIndex)
                     {
                         RemoveBoid(boid);
                         boid.controller = p_player;

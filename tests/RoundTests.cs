@@ -62,7 +62,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void Skin91CountsFiveKillsToTenSecondsOfSharkModeAndKeepsItsOwnRecord()
+    public void Skin91CountsFiveKillsToTenSecondsOfSharkModeMutedWholeAndKeepsItsOwnRecord()
     {
         StartWith(91);
         BoidController puffers = Play.Find<BoidController>("Puffers");
@@ -82,9 +82,9 @@ public class RoundTests
         Assert.Equal(60, GameController.Score);
         Assert.Equal(0, GameController.KillCount);
 
-        printed = Play.Run("wait 10");
+        printed = Play.Run("click AudioSystem ToggleMute", "wait 10");
         Assert.False(GameController.SharkMode);
-        Assert.Contains("[sound] stop Shark", printed);
+        Assert.DoesNotContain("[sound]", printed);
         Assert.Single(Play.Find<BoidController>("Sharks").m_boids);
 
         Play.Eaten();
@@ -93,7 +93,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void Skin84ScoresOneTwoThreeAndKeepsItsOwnRecord()
+    public void Skin84EatsFreeFishForOneTwoThreeAndKeepsItsOwnRecord()
     {
         StartWith(84);
         BoidController puffers = Play.Find<BoidController>("Puffers");
@@ -102,8 +102,15 @@ public class RoundTests
         Assert.Equal(3, GameController.Score);
         Meet(Play.Find<BoidController>("BigFish").m_boids[0]);
         Assert.Equal(6, GameController.Score);
+        BoidFlocking sardine = Play.Find<BoidController>("FreeFish").m_boids[0];
+        sardine.transform.position = Player.flockCenter + Vector3.up * 20;
+        Play.Run("wait 0.1");
+        Meet(sardine);
+        Assert.DoesNotContain(sardine, Player.m_boids);
+        Assert.Equal(10, GameController.Score);
+        Assert.Equal(0, Game.User.MissionCurrent.m_progression);
         Play.Eaten();
-        Assert.Equal(6, Game.User.m_bestScoreSpecial1);
+        Assert.Equal(10, Game.User.m_bestScoreSpecial1);
         Assert.Equal(0, Game.User.m_bestScore);
     }
 
