@@ -8,5 +8,7 @@ public static class Program
         while ((line = System.Console.ReadLine()) != null && Host.Execute(line))
         {
         }
+        // A device sends the app to the background before closing it.
+        Host.Execute("pause");
     }
 }
