@@ -464,7 +464,7 @@ public static class SceneGame
                     m.m_lockedFacebook = Go("PromoteLockedFacebook", promote.transform);
                     m.m_lockedGame = Go("PromoteLockedGame", promote.transform);
                     m.m_lockedPayCurrency = Go("PromoteLockedPayCurrency", promote.transform);
-                    m.m_lockedCurrencyPrice = Label("PromotePrice", m.m_lockedPayCurrency.transform);
+                    m.m_lockedCurrencyPrice = Label("PromotePrice", promote.transform);
                     m.m_infoDownloadGame = Localized("PromoteInfoDownload", promote.transform, "info.download").gameObject;
                     m.m_infoRateGame = Localized("PromoteInfoRate", promote.transform, "info.rate").gameObject;
                     m.m_infoFacebook = Localized("PromoteInfoFacebook", promote.transform, "info.facebook").gameObject;

@@ -76,7 +76,7 @@ public class ScreenTests
         User.m_skins = Data.m_skins.ConvertAll(s => s.m_id).FindAll(i => i != 3 && i != 51);
         Turns(3);
         Assert.Equal("Promote", Offer());
-        Play.Run("click Promote PayCurrency");
+        Assert.Contains("PromotePrice: 600", Play.Run("click Promote PayCurrency", "screen"));
         Assert.False(Play.Find<Shop>().m_skins.activeSelf);
 
         Turns(3, 1);
