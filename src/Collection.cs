@@ -299,6 +299,18 @@ public class Collection : MonoBehaviour
             m_locked.SetActive(false);
             m_lockedFacebook.SetActive(false);
             m_lockedGame.SetActive(false);
+            m_lockedPayCurrency.SetActive(false);
+            m_special.SetActive(false);
+            m_infoDownloadGame.SetActive(false);
+            m_infoRateGame.SetActive(false);
+            m_infoFacebook.SetActive(false);
+            m_doubleMinigame.SetActive(false);
+            m_doubleCurrency.SetActive(false);
+            m_unlimitedMission.SetActive(false);
+            if ((Object)m_new != (Object)null)
+            {
+                m_new.SetActive(false);
+            }
             m_play.SetActive(true);
             m_share.SetActive(false);
             m_shareLocked.SetActive(false);

@@ -95,6 +95,11 @@ public class ScreenTests
         GiftSystem.UnlockPromoteSkin(Data.m_skins.Find(s => s.m_id == 52));
         Play.Run("wait 1");
         Assert.Contains(52, User.m_skins);
+
+        User.m_skins.Remove(4);
+        Turns(3, 1);
+        Assert.Equal("Promote", Offer());
+        Assert.Contains("PromotePrice: 600", Play.Run("screen"));
     }
 
     [Fact]
@@ -103,6 +108,7 @@ public class ScreenTests
         string screen = Play.Launch(true, "open Collection", "click ScrollSnap GoToScreen 5", "click Collection PayCurrency", "screen");
         Assert.Contains("Price: 1,500", screen);
         Assert.False(Play.Find<Shop>().m_skins.activeSelf);
+        Assert.DoesNotContain("Price: 1,500", Play.Run("click ScrollSnap GoToScreen 0", "screen", "click ScrollSnap GoToScreen 5"));
         User.m_currency = 1600;
         screen = Play.Run("click Shop Close", "click Collection PayCurrency", "wait 0.1", "screen");
         Assert.Equal(100, User.m_currency);
