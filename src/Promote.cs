@@ -25,9 +25,9 @@ public class Promote : MonoBehaviour
 
 	public static bool HasPromoteSkin()
 	{
-		// Only skins that are uncommon, not special, and not owned count, and only once IAP has
-		// initialized.
-		List<SkinSetting> mSkins = Obdevel.Game.Data.m_skins.FindAll(f => (f.m_availability != Availability.Special && f.m_rarity != Rarity.Common && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
+		// Only the skins that PromoteSkin can pick count (a paid skin or a free rare one, not owned),
+		// and only once IAP has initialized.
+		List<SkinSetting> mSkins = Obdevel.Game.Data.m_skins.FindAll(f => (((f.m_availability != Availability.Free && f.m_availability != Availability.Special) || (f.m_availability == Availability.Free && f.m_rarity == Rarity.Rare)) && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
 
 		return IAPSystem.IsInitialized() && mSkins.Count > 0;
 	}
