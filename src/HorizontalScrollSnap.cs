@@ -48,8 +48,8 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         _screensContainer = _scroll_rect.content;
         DistributePages();
         _lerp = false;
-        // With a single page _screens - 1 is 0, so this division gives NaN or infinity.
-        _scroll_rect.horizontalNormalizedPosition = (float)(_currentScreen - 1) / (float)(_screens - 1);
+        // With one page or none there is nothing to scroll, so the position stays at the start.
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
     }
 
     /// <summary>
@@ -65,7 +65,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
     public void RefreshPos()
     {
         DistributePages();
-        _scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
     }
 
     private void Update()
@@ -187,9 +187,9 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         DistributePages();
         if (_currentScreen > _screens - 1)
         {
-            _currentScreen = _screens - 1;
+            _currentScreen = Mathf.Max(_screens - 1, 0);
         }
-        _scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
     }
 
     /// <summary>
