@@ -55,7 +55,10 @@ public class BlurSystem : MonoBehaviour
 
     private void RenderImage()
     {
-        _blur.enabled = true;
+        if (_blur != null)
+        {
+            _blur.enabled = true;
+        }
         if (_cameraUI != null)
         {
             _cameraUI.enabled = m_ignoreCameraUIDisable;

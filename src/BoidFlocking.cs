@@ -149,9 +149,11 @@ public class BoidFlocking : MonoBehaviour
         {
             if (m_renderer != null)
             {
-                // A fresh material copy per flash means that setting _FlashAmount affects only
-                // this fish. UpdateFlash puts the shared fish material back once the flash ends.
-                m_renderer.material = Instantiate(Data.m_materialFishFlash) as Material;
+                // A material copy of its own means that setting _FlashAmount affects only this
+                // fish; a flash still running keeps its copy. UpdateFlash destroys the copy and puts
+                // the shared fish material back once the flash ends.
+                if (_flash <= 0)
+                    m_renderer.material = Instantiate(Data.m_materialFishFlash) as Material;
             }
             _flash = .7f;
         }
@@ -223,6 +225,7 @@ public class BoidFlocking : MonoBehaviour
             m_renderer.material.SetFloat("_FlashAmount", _flash);
             if (_flash <= 0)
             {
+                Destroy(m_renderer.material);
                 m_renderer.material = Data.m_materialFish;
             }
         }

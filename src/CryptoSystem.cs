@@ -45,9 +45,9 @@ public class CryptoSystem : Singleton<CryptoSystem>
 
     public static byte[] EncryptionBytes(byte[] p_input)
     {
-        Aes aes = CreateAes();
+        using Aes aes = CreateAes();
 
-        ICryptoTransform encryptor = aes.CreateEncryptor();
+        using ICryptoTransform encryptor = aes.CreateEncryptor();
         return encryptor.TransformFinalBlock(p_input, 0, p_input.Length);
     }
 
@@ -55,9 +55,9 @@ public class CryptoSystem : Singleton<CryptoSystem>
     {
         byte[] clear = Encoding.Unicode.GetBytes(p_text);
 
-        Aes aes = CreateAesWithKey(p_key);
+        using Aes aes = CreateAesWithKey(p_key);
         
-        ICryptoTransform encryptor = aes.CreateEncryptor();
+        using ICryptoTransform encryptor = aes.CreateEncryptor();
         return System.Convert.ToBase64String(encryptor.TransformFinalBlock(clear, 0, clear.Length));
     }
 
@@ -69,9 +69,9 @@ public class CryptoSystem : Singleton<CryptoSystem>
 
     public static byte[] DecryptionBytes(byte[] p_input)
     {
-        Aes aes = CreateAes();
+        using Aes aes = CreateAes();
 
-        ICryptoTransform encryptor = aes.CreateDecryptor();
+        using ICryptoTransform encryptor = aes.CreateDecryptor();
         return encryptor.TransformFinalBlock(p_input, 0, p_input.Length);
     }
 }

@@ -446,6 +446,6 @@ public class GameController : MonoBehaviour
 		string t = "+" + BoidController.m_playerBoidController.m_boids.Count.ToString();
 		p_event.m_boid.Blink(t);
 
-		NotificationSystem.Publish(new ScoreUpdateEvent(Score > Obdevel.Game.User.m_bestScore));
+		NotificationSystem.Publish(new ScoreUpdateEvent(Score > PreviousBestScore));
 	}
 }
