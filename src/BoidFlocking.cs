@@ -153,7 +153,7 @@ public class BoidFlocking : MonoBehaviour
                 // fish; a flash still running keeps its copy. UpdateFlash destroys the copy and puts
                 // the shared fish material back once the flash ends.
                 if (_flash <= 0)
-                    m_renderer.material = Instantiate(Data.m_materialFishFlash) as Material;
+                    m_renderer.material = Instantiate(Data.m_materialFishFlash);
             }
             _flash = .7f;
         }
@@ -327,7 +327,7 @@ public class BoidFlocking : MonoBehaviour
     {
         if (controller != null && controller.coefCenter > 0)
         {
-            _center = (Vector2)(controller.flockCenter - transform.localPosition);
+            _center = controller.flockCenter - transform.localPosition;
         }
     }
     private void velocity()
@@ -345,7 +345,7 @@ public class BoidFlocking : MonoBehaviour
         // m_hasTarget reports whether a pull is currently active.
         if (controller.m_target != null && controller.coefTarget != 0)
         {
-            _target = (Vector2)(controller.m_target.localPosition - transform.localPosition);
+            _target = controller.m_target.localPosition - transform.localPosition;
             // A zero threshold means the target pulls at any range.
             if (controller.threasholdTarget > 0 && _target.magnitude > controller.threasholdTarget)
             {

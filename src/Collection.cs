@@ -77,11 +77,11 @@ public class Collection : MonoBehaviour
     private void Start()
     {
         NotificationSystem.Subscribe(this);
-        if ((Object)m_counter != (Object)null)
+        if (m_counter != null)
         {
             m_counter.text = Obdevel.Game.User.m_skins.Count + "/" + Obdevel.Game.Data.m_skins.Count;
         }
-        if ((Object)m_root != (Object)null)
+        if (m_root != null)
         {
             NotificationSystem.Publish(new DisplayCollectionEvent());
         }
@@ -90,7 +90,7 @@ public class Collection : MonoBehaviour
 
     private void OnDestroy()
     {
-        if ((Object)m_root != (Object)null)
+        if (m_root != null)
         {
             // Leaving the collection clears the "new skin" marker, and the event refreshes the
             // alert on every subscribed screen.
@@ -204,7 +204,7 @@ public class Collection : MonoBehaviour
 
     private void UpdateAlert()
     {
-        if ((Object)m_alert != (Object)null)
+        if (m_alert != null)
         {
             m_alert.SetActive(Obdevel.Game.User.m_newSkin >= 0);
         }
@@ -216,7 +216,7 @@ public class Collection : MonoBehaviour
     /// </summary>
     private void UpdateDisplay()
     {
-        if (!((Object)m_root != (Object)null))
+        if (m_root == null)
         {
             return;
         }
@@ -244,7 +244,7 @@ public class Collection : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (!((Object)m_root != (Object)null))
+        if (m_root == null)
         {
             return;
         }
@@ -252,7 +252,7 @@ public class Collection : MonoBehaviour
         {
             _init = true;
             SkinSetting skinSelected = Obdevel.Game.User.SkinSelected;
-            if ((Object)skinSelected != (Object)null)
+            if (skinSelected != null)
             {
                 _index = Obdevel.Game.Data.m_skins.IndexOf(skinSelected) + 1;
             }
@@ -277,7 +277,7 @@ public class Collection : MonoBehaviour
     private void UpdateCurrent(int p_newIndex)
     {
         bool ownedState = true;
-        if (!((Object)m_root != (Object)null))
+        if (m_root == null)
         {
             return;
         }
@@ -307,14 +307,14 @@ public class Collection : MonoBehaviour
             m_doubleMinigame.SetActive(false);
             m_doubleCurrency.SetActive(false);
             m_unlimitedMission.SetActive(false);
-            if ((Object)m_new != (Object)null)
+            if (m_new != null)
             {
                 m_new.SetActive(false);
             }
             m_play.SetActive(true);
             m_share.SetActive(false);
             m_shareLocked.SetActive(false);
-            if ((Object)m_animationRandom != (Object)null)
+            if (m_animationRandom != null)
             {
                 m_animationRandom.Rewind();
                 m_animationRandom.Play();
@@ -325,7 +325,7 @@ public class Collection : MonoBehaviour
         m_display.gameObject.SetActive(true);
         m_root.GetChild(_index).GetComponent<SkinSettingDisplay>().m_image.enabled = false;
         SkinSetting skinSetting = Obdevel.Game.Data.m_skins[_index - 1];
-        if ((Object)m_new != (Object)null)
+        if (m_new != null)
         {
             m_new.SetActive(skinSetting.m_id == Obdevel.Game.User.m_newSkin);
         }
@@ -355,7 +355,7 @@ public class Collection : MonoBehaviour
         {
             m_lockedCurrencyPrice.text = Obdevel.Utils.FormatNumber(skinSetting.m_currencyPrice);
         }
-        if ((Object)skinSetting.m_icon != (Object)null)
+        if (skinSetting.m_icon != null)
         {
             m_lockedGameIcon.sprite = skinSetting.m_icon;
         }

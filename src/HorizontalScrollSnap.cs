@@ -49,7 +49,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         DistributePages();
         _lerp = false;
         // With one page or none there is nothing to scroll, so the position stays at the start.
-        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (_screens - 1) : 0f;
     }
 
     /// <summary>
@@ -65,7 +65,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
     public void RefreshPos()
     {
         DistributePages();
-        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (_screens - 1) : 0f;
     }
 
     private void Update()
@@ -131,7 +131,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         {
             RectTransform component = _screensContainer.transform.GetChild(i).gameObject.GetComponent<RectTransform>();
             offset = _offset + i * PageStep;
-            component.sizeDelta = new Vector2((float)m_panelDimensions.x, (float)m_panelDimensions.y);
+            component.sizeDelta = m_panelDimensions;
             component.anchoredPosition = new Vector2(offset, 0f);
             var pos = _screensContainer.localPosition;
             // Integer division, so an odd totalWidth rounds toward zero.
@@ -189,7 +189,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         {
             _currentScreen = Mathf.Max(_screens - 1, 0);
         }
-        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (_screens - 1) : 0f;
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ public class SkinDisplay : MonoBehaviour
 
     private void UpdateDisplay()
     {
-        if ((bool)m_animator)
+        if (m_animator)
         {
             // World and UI displays use separate controllers. A null controller leaves the current
             // one unchanged.

@@ -49,12 +49,12 @@ public class SkinSettingDisplay : MonoBehaviour
         _newSkin = !Obdevel.Game.User.m_skins.Contains(_setting.m_id);
         _unknownState = m_displayUnknownState && _newSkin;
         UpdateDisplay();
-        if ((Object)m_animation != (Object)null)
+        if (m_animation != null)
         {
             m_animation.Rewind();
             m_animation.Play();
         }
-		if( (Object)m_display != (Object)null )
+		if( m_display != null )
 		{
 			m_display.SetSkin(_setting);
 		}
@@ -62,15 +62,15 @@ public class SkinSettingDisplay : MonoBehaviour
 
     private void UpdateDisplay()
     {
-        if (!((Object)_setting != (Object)null))
+        if (_setting == null)
         {
             return;
         }
-        if ((Object)m_new != (Object)null)
+        if (m_new != null)
         {
             m_new.SetActive(_newSkin);
         }
-        if ((Object)m_name != (Object)null)
+        if (m_name != null)
         {
             // Only Special skins hide their name while unknown; other unknown skins show their
             // name with the unknown color.
@@ -91,17 +91,17 @@ public class SkinSettingDisplay : MonoBehaviour
                 m_name.color = m_colorTextUnknownState;
             }
         }
-        if ((Object)m_rarity != (Object)null)
+        if (m_rarity != null)
         {
             m_rarity.text = _setting.LocalizedRarity;
             m_rarity.gameObject.SetActive(_setting.m_rarity != Rarity.Common);
             m_rarity.color = _setting.ColorRarity;
         }
-        if ((Object)m_specialHint != (Object)null)
+        if (m_specialHint != null)
         {
             m_specialHint.text = _setting.Hint;
         }
-        if ((Object)m_image != (Object)null)
+        if (m_image != null)
         {
             m_image.enabled = true;
             if (_unknownState)
