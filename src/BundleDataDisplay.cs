@@ -69,7 +69,7 @@ public class BundleDataDisplay : MonoBehaviour
                     }
                     else
                     {
-                        m_rootSkins[i].gameObject.SetActive(false);
+                        m_rootSkins[i].SetActive(false);
                     }
                 }
 

@@ -194,7 +194,7 @@ public class Collection : MonoBehaviour
                 component.m_focusOnPack = true;
                 component.m_displayGift = false;
                 component.m_startIndex = 0;
-                GameObject p_prefab = Popup.Display(Obdevel.Game.Data.m_shop, true);
+                Popup.Display(Obdevel.Game.Data.m_shop, true);
                 component.m_startIndex = 0;
                 component.m_focusOnPack = false;
                 component.m_displayGift = false;
@@ -276,7 +276,6 @@ public class Collection : MonoBehaviour
     /// </summary>
     private void UpdateCurrent(int p_newIndex)
     {
-        bool ownedState = true;
         if (m_root == null)
         {
             return;
@@ -337,9 +336,8 @@ public class Collection : MonoBehaviour
         m_lockedFacebook.SetActive(!owned && skinSetting.m_availability == Availability.Facebook);
         m_lockedGame.SetActive(!owned && (skinSetting.m_availability == Availability.PromotedGame || skinSetting.m_availability == Availability.RateGame));
         m_lockedPayCurrency.SetActive(!owned && skinSetting.m_availability == Availability.PayCurrency && skinSetting.m_currencyPrice > 0);
-        // ownedState is always true, so Play and Share show exactly when the skin is owned.
-        m_play.SetActive(owned == ownedState);
-        m_share.SetActive(owned == ownedState);
+        m_play.SetActive(owned);
+        m_share.SetActive(owned);
         m_shareLocked.SetActive(!owned);
         m_special.SetActive(!owned && skinSetting.m_availability == Availability.Special);
         m_infoDownloadGame.SetActive(!owned && skinSetting.m_availability == Availability.PromotedGame);

@@ -19,9 +19,7 @@ public class CopyWidthLayout : MonoBehaviour {
         {
             if (m_layout.preferredWidth != _transform.rect.size.x)
             {
-                Vector2 size = _transform.sizeDelta;
-                size = new Vector2(m_layout.preferredWidth, size.y);
-                _transform.sizeDelta = size;
+                _transform.sizeDelta = new Vector2(m_layout.preferredWidth, _transform.sizeDelta.y);
             }
         }
 	}

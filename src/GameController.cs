@@ -443,8 +443,7 @@ public class GameController : MonoBehaviour
 		_itemCount++;
 		_score += BoidController.m_playerBoidController.m_boids.Count;
 
-		string t = "+" + BoidController.m_playerBoidController.m_boids.Count.ToString();
-		p_event.m_boid.Blink(t);
+		p_event.m_boid.Blink("+" + BoidController.m_playerBoidController.m_boids.Count.ToString());
 
 		NotificationSystem.Publish(new ScoreUpdateEvent(Score > PreviousBestScore));
 	}

@@ -62,7 +62,7 @@ public class GameOver : MonoBehaviour
 	{
 		if (m_bottom != null)
 		{
-			bool missionAvailableSuccess = Obdevel.Game.User.MissionCurrent != null && Obdevel.Game.User.MissionCurrent.Success == true;
+			bool missionAvailableSuccess = Obdevel.Game.User.MissionCurrent != null && Obdevel.Game.User.MissionCurrent.Success;
 			bool shopAvailable = Obdevel.Game.User.m_skins.Count <= 1 && Obdevel.Game.User.m_currency >= Obdevel.Game.Data.m_priceMinigame;
 
 			m_bottom.SetActive(!(missionAvailableSuccess || shopAvailable));

@@ -103,13 +103,11 @@ public class GoogleSaveGame : MonoBehaviour
 
     private byte[] ToBytes(string toConvert)
     {
-        byte[] result = Encoding.UTF8.GetBytes(toConvert);
-        return result;
+        return Encoding.UTF8.GetBytes(toConvert);
     }
 
     private string FromBytes(byte[] bytes)
     {
-        string result = Encoding.UTF8.GetString(bytes);
-        return result;
+        return Encoding.UTF8.GetString(bytes);
     }
 }

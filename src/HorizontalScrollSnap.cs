@@ -172,9 +172,8 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
             return;
         }
         _scroll_rect.horizontalNormalizedPosition = 0f;
-        Transform transform = _screensContainer.transform;
         int childIndex = 0;
-        foreach (Transform item in transform)
+        foreach (Transform item in _screensContainer)
         {
             if (childIndex == index)
             {

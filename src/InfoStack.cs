@@ -54,12 +54,6 @@ public class InfoStack : MonoBehaviour
 				_loopCurrencyAd++;
 			}
 
-			// Get the mission progression percent
-			float missionProgression = 0;
-
-			if (Obdevel.Game.User.MissionCurrent != null)
-				missionProgression = (Obdevel.Game.User.MissionCurrent.m_progression - Obdevel.Game.User.MissionCurrent.m_progressionPrevious) / Obdevel.Game.User.MissionCurrent.Data.m_goalValue;
-			
 			// Run loop to the next valid info
 			if (!_flagAdReward)
 			{

@@ -85,10 +85,6 @@ public class Promote : MonoBehaviour
 		if (_setting == null)
 			return;
 
-		// Skins that are not PayCurrency cost twice the mini-game price. For example, a mini-game
-		// price of 100 makes the cost 200.
-		int mCurrencyPrice = (_setting.m_availability == Availability.PayCurrency) ? _setting.m_currencyPrice : (Obdevel.Game.Data.m_priceMinigame * 2);
-
 		m_lockedFacebook.SetActive(_setting.m_availability == Availability.Facebook);
 		m_lockedGame.SetActive((_setting.m_availability == Availability.PromotedGame || _setting.m_availability == Availability.RateGame));
 		m_lockedPayCurrency.SetActive((_setting.m_availability == Availability.PayCurrency && _setting.m_currencyPrice > 0) || _setting.m_availability == Availability.MiniGame);
@@ -101,6 +97,8 @@ public class Promote : MonoBehaviour
 		if (_setting.m_icon != null)
 			m_iconGame.sprite = _setting.m_icon;
 
+		// Skins that are not PayCurrency cost twice the mini-game price. For example, a mini-game
+		// price of 100 makes the cost 200.
 		if (_setting.m_availability == Availability.Free || _setting.m_availability == Availability.MiniGame)
 		{
 			m_lockedCurrencyPrice.text = Obdevel.Utils.FormatNumber(Obdevel.Game.Data.m_priceMinigame * 2);
@@ -170,7 +168,7 @@ public class Promote : MonoBehaviour
 				shop.m_displayGift = false;
 				shop.m_startIndex = 0;
 
-				GameObject obj = Popup.Display(Obdevel.Game.Data.m_shop, true);
+				Popup.Display(Obdevel.Game.Data.m_shop, true);
 				shop.m_startIndex = 0;
 
 				shop.m_focusOnPack = false;

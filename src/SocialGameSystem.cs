@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -19,11 +18,11 @@ public class SocialGameSystem : MonoBehaviour
             PlayGamesPlatform.InitializeInstance(configuration);
             PlayGamesPlatform.Activate();
             Social.localUser.Authenticate(ProcessAuthentication);
-            Object.DontDestroyOnLoad(base.gameObject);
+            DontDestroyOnLoad(gameObject);
         }
         else
         {
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 
