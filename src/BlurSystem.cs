@@ -78,12 +78,12 @@ public class BlurSystem : MonoBehaviour
             {
                 Color addColor = Color.black;
                 Color multiColor = Color.white;
-                float desatureAmount = 0f;
+                float desaturateAmount = 0f;
 
                 switch (p_mode)
                 {
                     case BlurMode.Desaturate:
-                        desatureAmount = 1f;
+                        desaturateAmount = 1f;
                         multiColor = new Color(0.9f, 0.9f, 0.9f, 0.9f);
                         break;
                     case BlurMode.Dark:
@@ -93,13 +93,13 @@ public class BlurSystem : MonoBehaviour
 
                 if (_instance._blur != null)
                 {
-                    _instance._blur.m_desaturate = desatureAmount;
+                    _instance._blur.m_desaturate = desaturateAmount;
                     _instance._blur.m_addColor = addColor;
                     _instance._blur.m_multiplyColor = multiColor;
                 }
                 if (_instance.BlurUI != null)
                 {
-                    _instance.BlurUI.m_desaturate = desatureAmount;
+                    _instance.BlurUI.m_desaturate = desaturateAmount;
                     _instance.BlurUI.m_addColor = addColor;
                     _instance.BlurUI.m_multiplyColor = multiColor;
                 }

@@ -190,14 +190,14 @@ public class Collection : MonoBehaviour
             {
                 // The shop flags are set on the prefab before Popup.Display reads them, then put
                 // back afterwards so other screens that open the shop get its defaults.
-                Shop component = Obdevel.Game.Data.m_shop.GetComponent<Shop>();
-                component.m_focusOnPack = true;
-                component.m_displayGift = false;
-                component.m_startIndex = 0;
+                Shop shop = Obdevel.Game.Data.m_shop.GetComponent<Shop>();
+                shop.m_focusOnPack = true;
+                shop.m_displayGift = false;
+                shop.m_startIndex = 0;
                 Popup.Display(Obdevel.Game.Data.m_shop, true);
-                component.m_startIndex = 0;
-                component.m_focusOnPack = false;
-                component.m_displayGift = false;
+                shop.m_startIndex = 0;
+                shop.m_focusOnPack = false;
+                shop.m_displayGift = false;
             }
         }
     }
@@ -228,10 +228,10 @@ public class Collection : MonoBehaviour
         m_horizontalScrollSnap.AddChild(randomCell);
         for (int i = 0; i < Obdevel.Game.Data.m_skins.Count; i++)
         {
-            SkinSetting p_setting = Obdevel.Game.Data.m_skins[i];
+            SkinSetting skinSetting = Obdevel.Game.Data.m_skins[i];
             GameObject cell = Instantiate(m_prefabCell);
             cell.transform.localPosition = Vector3.zero;
-            cell.GetComponent<SkinSettingDisplay>().SetSetting(p_setting);
+            cell.GetComponent<SkinSettingDisplay>().SetSetting(skinSetting);
             m_horizontalScrollSnap.AddChild(cell);
         }
         m_horizontalScrollSnap.RefreshPos();

@@ -71,7 +71,7 @@ public class CryptoSystem : Singleton<CryptoSystem>
     {
         using Aes aes = CreateAes();
 
-        using ICryptoTransform encryptor = aes.CreateDecryptor();
-        return encryptor.TransformFinalBlock(p_input, 0, p_input.Length);
+        using ICryptoTransform decryptor = aes.CreateDecryptor();
+        return decryptor.TransformFinalBlock(p_input, 0, p_input.Length);
     }
 }

@@ -129,10 +129,10 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
         _screens = _screensContainer.childCount;
         for (int i = 0; i < _screensContainer.transform.childCount; i++)
         {
-            RectTransform component = _screensContainer.transform.GetChild(i).gameObject.GetComponent<RectTransform>();
+            RectTransform page = _screensContainer.transform.GetChild(i).gameObject.GetComponent<RectTransform>();
             offset = _offset + i * PageStep;
-            component.sizeDelta = m_panelDimensions;
-            component.anchoredPosition = new Vector2(offset, 0f);
+            page.sizeDelta = m_panelDimensions;
+            page.anchoredPosition = new Vector2(offset, 0f);
             var pos = _screensContainer.localPosition;
             // Integer division, so an odd totalWidth rounds toward zero.
             pos.x = totalWidth / 2 - i * PageStep;

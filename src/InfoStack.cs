@@ -24,11 +24,11 @@ public class InfoStack : MonoBehaviour
 
 	void Start()
 	{
-		int mSkinsAvailable = Obdevel.Game.Data.m_skins.FindAll(f => (f.m_availability == Availability.Free && !Obdevel.Game.User.m_skins.Contains(f.m_id))).Count;
+		int freeSkinsAvailable = Obdevel.Game.Data.m_skins.FindAll(f => (f.m_availability == Availability.Free && !Obdevel.Game.User.m_skins.Contains(f.m_id))).Count;
 
 		// Measured once at game over so that a mini-game unlocked later through coins can be
 		// detected in UpdateDisplay.
-		minigameAvailableOnGameOver = mSkinsAvailable > 0 && Obdevel.Game.User.m_currency >= Obdevel.Game.Data.m_priceMinigame;
+		minigameAvailableOnGameOver = freeSkinsAvailable > 0 && Obdevel.Game.User.m_currency >= Obdevel.Game.Data.m_priceMinigame;
 
 		// Mission
 		if (Obdevel.Game.User.MissionCurrent != null && Obdevel.Game.User.MissionCurrent.Success)
@@ -95,8 +95,8 @@ public class InfoStack : MonoBehaviour
 
 	public void UpdateDisplay()
 	{
-		int mSkinsAvailable = Obdevel.Game.Data.m_skins.FindAll(f => (f.m_availability == Availability.Free && !Obdevel.Game.User.m_skins.Contains(f.m_id))).Count;
-		bool minigameAvailable = mSkinsAvailable > 0 && Obdevel.Game.User.m_currency >= Obdevel.Game.Data.m_priceMinigame;
+		int freeSkinsAvailable = Obdevel.Game.Data.m_skins.FindAll(f => (f.m_availability == Availability.Free && !Obdevel.Game.User.m_skins.Contains(f.m_id))).Count;
+		bool minigameAvailable = freeSkinsAvailable > 0 && Obdevel.Game.User.m_currency >= Obdevel.Game.Data.m_priceMinigame;
 
 		// Coins gained during this screen can switch to the mini-game offer unless a promotion is
 		// already showing.

@@ -118,10 +118,10 @@ public class LevelGenerator : MonoBehaviour
         }
         if (!GameController.IsPaused && !GameController.IsGameOver)
         {
-            var pufferControler = m_enemies[0];
+            var pufferController = m_enemies[0];
             var bigFishController = m_enemies[1];
             var sharks = m_enemies[2];
-            pufferControler.Generate((int)m_numberPufferFish - pufferControler.m_boids.Count, gameSkin.m_pufferFish);
+            pufferController.Generate((int)m_numberPufferFish - pufferController.m_boids.Count, gameSkin.m_pufferFish);
             bigFishController.Generate((int)m_numberBigFish - bigFishController.m_boids.Count, gameSkin.m_bigfish);
 
 
@@ -135,7 +135,7 @@ public class LevelGenerator : MonoBehaviour
     /// <summary>
     /// Picks an offset from the flock centre. With p_excludeScreen, one of 8 cells around the
     /// centre is chosen and the middle cell is never used, so each offset lies at least
-    /// m_distanceMin away on x or y. Cell 7 gives x and y both in [70, 160].
+    /// m_distanceMin away on x or y. Cell 2 gives x and y both in [70, 160].
     /// </summary>
     public static Transform GenerateElement(GameObject p_prefab, bool p_excludeScreen)
     {
@@ -144,12 +144,12 @@ public class LevelGenerator : MonoBehaviour
 
         if (p_excludeScreen)
         {
-            int xStage = UnityEngine.Random.Range(0, 8);
-            if (xStage == 0 || xStage == 3 || xStage == 5)
+            int cell = UnityEngine.Random.Range(0, 8);
+            if (cell == 0 || cell == 3 || cell == 5)
             {
                 x = UnityEngine.Random.Range(-m_distanceMax, -m_distanceMin);
             }
-            else if (xStage == 1 || xStage == 6)
+            else if (cell == 1 || cell == 6)
             {
                 x = UnityEngine.Random.Range(-m_distanceMin, m_distanceMin);
             }
@@ -158,11 +158,11 @@ public class LevelGenerator : MonoBehaviour
                 x = UnityEngine.Random.Range(m_distanceMin, m_distanceMax);
             }
 
-            if (xStage == 0 || xStage == 1 || xStage == 2)
+            if (cell == 0 || cell == 1 || cell == 2)
             {
                 y = UnityEngine.Random.Range(m_distanceMin, m_distanceMax);
             }
-            else if (xStage == 3 || xStage == 4)
+            else if (cell == 3 || cell == 4)
             {
                 y = UnityEngine.Random.Range(-m_distanceMin, m_distanceMin);
             }

@@ -27,9 +27,9 @@ public class Promote : MonoBehaviour
 	{
 		// Only the skins that PromoteSkin can pick count (a paid skin or a free rare one, not owned),
 		// and only once IAP has initialized.
-		List<SkinSetting> mSkins = Obdevel.Game.Data.m_skins.FindAll(f => (((f.m_availability != Availability.Free && f.m_availability != Availability.Special) || (f.m_availability == Availability.Free && f.m_rarity == Rarity.Rare)) && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
+		List<SkinSetting> skins = Obdevel.Game.Data.m_skins.FindAll(f => (((f.m_availability != Availability.Free && f.m_availability != Availability.Special) || (f.m_availability == Availability.Free && f.m_rarity == Rarity.Rare)) && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
 
-		return IAPSystem.IsInitialized() && mSkins.Count > 0;
+		return IAPSystem.IsInitialized() && skins.Count > 0;
 	}
 
 	/// <summary>
@@ -42,15 +42,15 @@ public class Promote : MonoBehaviour
 
 		List<SkinSetting> listPayment = Obdevel.Game.Data.m_skins.FindAll(f => ((f.m_availability != Availability.Free) && (f.m_availability != Availability.Special) && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
 
-		List<SkinSetting> rareSpecialList = Obdevel.Game.Data.m_skins.FindAll(f => ((f.m_availability == Availability.Free) && f.m_rarity == Rarity.Rare && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
+		List<SkinSetting> listFreeRare = Obdevel.Game.Data.m_skins.FindAll(f => ((f.m_availability == Availability.Free) && f.m_rarity == Rarity.Rare && !Obdevel.Game.User.m_skins.Contains(f.m_id)));
 
-		if (rareSpecialList.Count > 0 || listPayment.Count > 0)
+		if (listFreeRare.Count > 0 || listPayment.Count > 0)
 		{
 			while (setting == null)
 			{
-				if ((_loopPromote % 2) == 0 && rareSpecialList.Count > 0)
+				if ((_loopPromote % 2) == 0 && listFreeRare.Count > 0)
 				{
-					setting = rareSpecialList[UnityEngine.Random.Range(0, rareSpecialList.Count)];
+					setting = listFreeRare[UnityEngine.Random.Range(0, listFreeRare.Count)];
 				}
 				else if ((_loopPromote % 2) == 1 && listPayment.Count > 0)
 				{
@@ -140,18 +140,18 @@ public class Promote : MonoBehaviour
 
 	public void PayCurrency()
 	{
-		int mCurrencyPrice = (_setting.m_availability == Availability.PayCurrency) ? _setting.m_currencyPrice : (Obdevel.Game.Data.m_priceMinigame * 2);
+		int currencyPrice = (_setting.m_availability == Availability.PayCurrency) ? _setting.m_currencyPrice : (Obdevel.Game.Data.m_priceMinigame * 2);
 
 		if (!Obdevel.Game.User.m_skins.Contains(_setting.m_id))
 		{
-			if (Obdevel.Game.User.m_currency >= mCurrencyPrice)
+			if (Obdevel.Game.User.m_currency >= currencyPrice)
 			{
 				if (!Obdevel.Game.User.m_animationSkinUnlocked.Contains(_setting.m_id))
 				{
 					Obdevel.Game.User.m_animationSkinUnlocked.Add(_setting.m_id);
 				}
 
-				Obdevel.Game.User.m_currency -= mCurrencyPrice;
+				Obdevel.Game.User.m_currency -= currencyPrice;
 
 				NotificationSystem.Publish(new CurrencyUpdateEvent());
 				NotificationSystem.Publish(new PurchaseCurrencyEvent(_setting.m_id.ToString(), "Promote"));

@@ -46,13 +46,13 @@ public class SkinSetting : ScriptableObject
         {
             // Only ids that are defined in SpecialSkin have a hint. The key comes from the
             // lowercased enum name.
-            string empty = string.Empty;
+            string hint = string.Empty;
             if (Enum.IsDefined(typeof(SpecialSkin), m_id))
             {
                 SpecialSkin specialSkin = (SpecialSkin)m_id;
-                empty = LanguageManager.GetStringForKey("info.special." + specialSkin.ToString().ToLower());
+                hint = LanguageManager.GetStringForKey("info.special." + specialSkin.ToString().ToLower());
             }
-            return empty;
+            return hint;
         }
     }
 
